@@ -39,10 +39,7 @@ public class EyeballLaserLogic : MonoBehaviour
 
             yield return new WaitForSeconds(8);
 
-            // If disabled mid-burst, it exits without stopping the lasers or the sound.
-            if (!Enable)
-                yield break;
-
+            // The burst ends with the lasers and the sound stopped, also when disabled mid-burst.
             foreach(var laser in eyelasers)
                 laser.GetComponent<laserScript>().StopLaserEyes();
 

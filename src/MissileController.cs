@@ -125,8 +125,8 @@ public class MissileController : MonoBehaviour {
                         Game.Instance.NotifyDamage(0.5f);
                         Game.Instance.ScreenOverlay.AddInstance(new Color(1, 1, 1, 0.5f), 0, 0, 0, 0.3f);
                 }
-                // A cannon hit removes both the cannon object and the missile.
-                if (other.tag == "Cannon") {
+                // A cannonball hit removes both the cannonball and the missile.
+                if (other.tag == "Cannonball") {
 
                         DeparentTrail();
                         Destroy(other.gameObject);

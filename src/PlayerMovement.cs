@@ -94,12 +94,12 @@ public class PlayerMovement : MonoBehaviour {
 
 
 	/// <summary>
-	/// Rotates from d0 toward d1 by v radians via cos and sin, not a linear blend; v = 0 gives d0.
+	/// Rotates from d0 toward d1 by atan(v) radians via cos and sin, so v is a slope; v = 0 gives d0.
 	/// </summary>
 	private Vector3 Lerp(Vector3 d0, Vector3 d1, float v) {
 		var angle = Mathf.Atan(v);
 
-		return d0 * Mathf.Cos(v) + d1 * Mathf.Sin(v);
+		return d0 * Mathf.Cos(angle) + d1 * Mathf.Sin(angle);
 	}
 
 	// Translates a point radially around an angle (delta about the origin)

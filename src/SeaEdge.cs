@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Flat strip spanning x from -10 up to (but not reaching) 10. Both vertices of a segment share a
-/// position.
+/// Strip spanning x from -10 up to (but not reaching) 10, one unit high: the two vertices of a
+/// segment are its bottom and top edges.
 /// </summary>
 public class SeaEdge : MonoBehaviour
 {
@@ -33,8 +33,8 @@ public class SeaEdge : MonoBehaviour
 
             for (int vert = 0; vert < 2; vert++)
             {
-                // Both vertices share the same point, so every triangle has zero area.
-                vertices[vertOffset + vert] = new Vector3( Mathf.Lerp(-10, 10, seg / (float) SegmentCount), 0);
+                // vert 0 is the bottom edge and vert 1 the top edge, matching the uv.
+                vertices[vertOffset + vert] = new Vector3( Mathf.Lerp(-10, 10, seg / (float) SegmentCount), vert);
                 uvs[vertOffset + vert] = new Vector2(seg / (float)SegmentCount, vert);
             }
 

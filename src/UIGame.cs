@@ -44,6 +44,9 @@ public class UIGame : MonoBehaviour {
                         // restarts the bounce.
                         hpChangeTime = Time.time;
                 }
+                Vector2 hpRB = new Vector2(0, 15 * Mathf.Sin(TimeSinceHPChange * 50) * Mathf.Pow(0.001f, TimeSinceHPChange));
+                HPText.rectTransform.offsetMin = hpTextoffsetMin + hpRB;
+                HPText.rectTransform.offsetMax = hpTextoffsetMax + hpRB;
 
 
 

@@ -20,9 +20,7 @@ public class crateSpawner : MonoBehaviour {
 
                 while (true) {
 
-                        // The inclusive bound spawns spawnAmount + 1 crates per round, 6 by
-                        // default.
-                        for (int i = 0; i <= spawnAmount; i++) {
+                        for (int i = 0; i < spawnAmount; i++) {
                                 // Positions fall in a square of side spawnRadius centred on the
                                 // origin, not a circle.
                                 Vector3 cratePos = new Vector3(Random.value -0.5f, 0, Random.value - 0.5f) * spawnRadius;
