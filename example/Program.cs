@@ -34,6 +34,8 @@ public static class Commands
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Scenes.Register();
         Random.InitState(seed);
+        Time.timeScale = 1;
+        Engine.QuitRequested = false;
         Input.SetKeys(new KeyCode[0]);
         Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2);
         aimTarget = null;

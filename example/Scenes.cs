@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-    const int PlayerLayer = 8;
+    const int PlayerLayer = 8, IgnoreRaycast = 2;
     static bool registered;
 
     public static void Register()
@@ -104,7 +104,9 @@ public static class Scenes
         Box(crate, new Vector3(2, 2, 2), true);
 
         // World
+        var boatStart = new Vector3(0, Whirlpool.GetHeightAt(new Vector3(0, 0, -50), false), -50);
         var pivot = new GameObject("Pivot");
+        pivot.transform.position = new Vector3(0, boatStart.y, 0);
         var water = new GameObject("Water", typeof(MeshFilter), typeof(Whirlpool));
         water.GetComponent<MeshFilter>().sharedMesh = new Mesh { name = "Water" };
         new GameObject("SeaEdge", typeof(MeshFilter), typeof(SeaEdge)).transform.position = new Vector3(0, 0, 100);
@@ -135,13 +137,12 @@ public static class Scenes
         breakfast.killshot = killshotObject;
         killshotObject.AddComponent<killshot>().bossController = breakfast;
 
-        var boatStart = new Vector3(0, Whirlpool.GetHeightAt(new Vector3(0, 0, -50), false), -50);
-
         var eyes = kraken.AddComponent<EyeballLaserLogic>();
         eyes.LaserAudio = Sound("Laser", kraken.transform);
         foreach (float x in new[] { -3f, 3f })
         {
             var eye = Make("Eye", kraken.transform, new Vector3(x, 10, -6), typeof(LineRenderer));
+            eye.layer = IgnoreRaycast;
             eye.transform.rotation = Quaternion.LookRotation(boatStart - eye.transform.position);
             var laser = eye.AddComponent<laserScript>();
             laser.EyeRenderer = Renderer(eye, Mat("EyeWhite"), Mat("Pupil"));
@@ -230,7 +231,7 @@ public static class Scenes
         var aim = gun.AddComponent<AimGun>();
         aim.barrelPan = Make("Pan", gun.transform, Vector3.zero).transform;
         aim.barrel = Make("Barrel", aim.barrelPan, new Vector3(0, 0.5f, 0)).transform;
-        aim.RaycastLayers = ~(1 << PlayerLayer);
+        aim.RaycastLayers = ~(1 << PlayerLayer | 1 << IgnoreRaycast);
         var cannon = Make("Muzzle", aim.barrel, new Vector3(0, 0, 2)).AddComponent<CannonShoot>();
         cannon.Projectile = ball;
         cannon.CannonBallSpeed = 100;

@@ -20,7 +20,7 @@ namespace UnityEngine
         static double fixedTime;
 
         public static string SceneName { get; private set; }
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
 
         /// <summary>Registers a scene in build order; its index is the order of registration.</summary>
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
