@@ -233,10 +233,10 @@ namespace UnityEngine
         static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b) =>
             a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
 
-        /// <summary>Distance at which the ray enters the box, or -1.</summary>
+        /// <summary>Distance at which the ray enters the box, or -1 (also when it starts inside).</summary>
         static float Enter(Ray ray, (Vector3 min, Vector3 max) box)
         {
-            float near = 0, far = float.MaxValue;
+            float near = float.MinValue, far = float.MaxValue;
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
             float[] lo = { box.min.x, box.min.y, box.min.z }, hi = { box.max.x, box.max.y, box.max.z };
             for (int i = 0; i < 3; i++)
@@ -250,7 +250,7 @@ namespace UnityEngine
                 near = Mathf.Max(near, Mathf.Min(t1, t2));
                 far = Mathf.Min(far, Mathf.Max(t1, t2));
             }
-            return near <= far ? near : -1;
+            return near >= 0 && near <= far ? near : -1;
         }
 
         static bool Cast(Ray ray, float maxDistance, Func<Collider, bool> accept, out RaycastHit hit)
@@ -299,6 +299,7 @@ namespace UnityEngine
                 }
             touching = now;
 
+            // Particles fly straight along the system's forward and, as in Unity, pass through triggers.
             foreach (var p in Object.FindObjectsOfType<ParticleSystem>())
             {
                 if (!p.colliding || !p.isPlaying || !p.emitting || !p.gameObject.activeInHierarchy) continue;
