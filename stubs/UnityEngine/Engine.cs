@@ -97,7 +97,15 @@ namespace UnityEngine
         internal static void Resume(Coroutine c)
         {
             coroutines.Remove(c);
-            if (!c.routine.MoveNext()) return;
+            try
+            {
+                if (!c.routine.MoveNext()) return;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine($"exception in coroutine of {c.owner.GetType().Name}: {e.GetType().Name}: {e.Message}");
+                return;
+            }
             c.wait = c.routine.Current;
             c.frame = frame;
             if (c.wait is WaitForSeconds w) c.until = Time.now + w.seconds;
@@ -111,6 +119,11 @@ namespace UnityEngine
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy) coroutines.Remove(c);
                 else if (due(c)) Resume(c);
             }
+        }
+
+        static void Broadcast(string message)
+        {
+            foreach (var b in Running().Where(b => b.started)) Send(b, message);
         }
 
         /// <summary>One frame of 0.02 s real time.</summary>
@@ -133,14 +146,14 @@ namespace UnityEngine
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Time.inFixed = true;
-                foreach (var b in Running().Where(b => b.started)) Send(b, "FixedUpdate");
+                Broadcast("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
                 Time.inFixed = false;
             }
 
-            foreach (var b in Running().Where(b => b.started)) Send(b, "Update");
+            Broadcast("Update");
             ResumeAll(c => c.frame < frame && (c.wait == null || c.wait is WaitForSeconds && Time.now >= c.until - 1e-6));
-            foreach (var b in Running().Where(b => b.started)) Send(b, "LateUpdate");
+            Broadcast("LateUpdate");
             ResumeAll(c => c.wait is WaitForEndOfFrame);
 
             for (int i = 0; i < destroyQueue.Count; i++)
