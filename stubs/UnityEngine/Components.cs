@@ -25,13 +25,11 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        Vector3[] vertexArray = new Vector3[0];
         int[] triangleArray = new int[0];
+        public Vector3[] vertices = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public Color[] colors = new Color[0];
         public Bounds bounds;
-
-        public Vector3[] vertices { get => vertexArray; set => vertexArray = value; }
 
         /// <summary>Refused, as Unity refuses it, when an index points past the vertices.</summary>
         public int[] triangles
@@ -39,7 +37,7 @@ namespace UnityEngine
             get => triangleArray;
             set
             {
-                if (value.Any(i => i < 0 || i >= vertexArray.Length))
+                if (value.Any(i => i < 0 || i >= vertices.Length))
                     Debug.Log("Mesh.triangles: some indices are referencing out of bounds vertices");
                 else
                     triangleArray = value;
@@ -48,7 +46,7 @@ namespace UnityEngine
 
         public void Clear()
         {
-            vertexArray = new Vector3[0];
+            vertices = new Vector3[0];
             triangleArray = new int[0];
             uv = new Vector2[0];
             colors = new Color[0];
@@ -198,7 +196,7 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            Vector3 local = transform.InverseTransformPoint(position);
             return new Vector3((local.x / (local.z * HalfHeight * Aspect) + 1) / 2 * Screen.width, (local.y / (local.z * HalfHeight) + 1) / 2 * Screen.height, local.z);
         }
     }

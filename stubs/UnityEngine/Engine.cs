@@ -298,12 +298,13 @@ namespace UnityEngine
 
             var colliders = Colliders().ToArray();
             var boxes = colliders.Select(c => c.WorldBox).ToArray();
+            var bodies = colliders.Select(c => c.attachedRigidbody != null).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (!(a.isTrigger || b.isTrigger) || a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+                    if (!(a.isTrigger || b.isTrigger) || !bodies[i] && !bodies[j]) continue;
                     if (!Overlap(boxes[i], boxes[j])) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
