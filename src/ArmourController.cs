@@ -59,10 +59,12 @@ public class ArmourController : MonoBehaviour
 
                 HitCount = HitCount + 1;
 
-                // Assumes at least one counter remains. MaxHitCount should not exceed the number
-                // of counters.
-                Destroy(counters[0]);
-                counters.RemoveAt(0);                
+                // A hit after the last counter has gone still counts and still eats the ball.
+                if (counters.Count > 0)
+                {
+                    Destroy(counters[0]);
+                    counters.RemoveAt(0);
+                }
             }
             // Cannonballs are destroyed even when they hit an inactive layer.
             Destroy(other.gameObject);

@@ -5,8 +5,8 @@ public class moveBoat : MonoBehaviour {
     public float moveForce = 10;
     public float turnForce = 40;
     
-    // Update is called once per frame
-    void Update () {
+    // Forces are added each physics step, so they do not depend on the frame rate.
+    void FixedUpdate () {
         // Forces are along the boat's own forward axis, so W and S held together cancel out.
         if(Input.GetKey(KeyCode.W)) {
             gameObject.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, moveForce), ForceMode.Force);

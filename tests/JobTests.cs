@@ -28,6 +28,11 @@ public class JobTests : Play
         var boat = GameObject.Find("Boat").transform;
         Do("hold W 1");
         Assert.True(boat.position.z > 1);
+        float speed = boat.GetComponent<Rigidbody>().velocity.magnitude;
+        Time.timeScale = 10; // ten physics steps a frame: the same push a second
+        Do("hold W 0.1");
+        Assert.True(boat.GetComponent<Rigidbody>().velocity.magnitude > speed + 1);
+        Time.timeScale = 1;
         Do("hold D 0.5");
         Assert.True(boat.forward.x > 0.1f);
         Do("wait 3");
