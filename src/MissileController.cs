@@ -73,7 +73,7 @@ public class MissileController : MonoBehaviour {
                         // The reticle spawns only once, when within homingThresh of the aim point;
                         // its existence also stops the aim point from being re-picked.
                         if (reticleInstance == null && direction.magnitude < homingThresh) {
-                                reticleInstance = (MeshRenderer)Instantiate(Reticle, targetPoint, Quaternion.identity);
+                                reticleInstance = Instantiate(Reticle, targetPoint, Quaternion.identity);
                         }
 
                         Quaternion newRotation = Quaternion.LookRotation(direction);

@@ -36,7 +36,7 @@ public class MissileLauncherLogic : MonoBehaviour {
         public IEnumerator StageredFire() {
                 foreach (GameObject missle in missileLaunchers) {
 
-                        var go = Instantiate(missileTypes[0], missle.transform.position, missle.transform.rotation) as GameObject;
+                        var go = Instantiate(missileTypes[0], missle.transform.position, missle.transform.rotation);
                         go.GetComponent<MissileController>().target = GameObject.FindWithTag("Player");
 
                         yield return new WaitForSeconds(startWait);
@@ -49,7 +49,7 @@ public class MissileLauncherLogic : MonoBehaviour {
         void SimultaneousFire() {
                 foreach (GameObject missle in missileLaunchers) {
 
-                        var go = Instantiate(missileTypes[0], missle.transform.position, missle.transform.rotation) as GameObject;
+                        var go = Instantiate(missileTypes[0], missle.transform.position, missle.transform.rotation);
                         go.GetComponent<MissileController>().target = GameObject.FindWithTag("Player");
                 }
         }
