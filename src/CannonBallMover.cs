@@ -46,7 +46,7 @@ public class CannonBallMover : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
-        GameObject go = GameObject.Instantiate(Exsplosion, transform.position, Quaternion.identity);
+        GameObject.Instantiate(Exsplosion, transform.position, Quaternion.identity);
         Game.Instance.KrakenHitSound.Play();
 
     }

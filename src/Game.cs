@@ -31,8 +31,7 @@ public class Game : MonoBehaviour {
     public void PlaySqueal()
     {
         // Throws if KrakenSqueals is empty.
-        AudioSource a = KrakenSqueals[Random.Range(0, KrakenSqueals.Length)];
-        a.Play();
+        KrakenSqueals[Random.Range(0, KrakenSqueals.Length)].Play();
     }
 
     public void Update()

@@ -16,23 +16,20 @@ public class camfollow : MonoBehaviour {
         void FixedUpdate() {
 
 
-                var m_dst = target.position;
+                var targetPoint = target.position;
 
-                m_dst.y = Whirlpool.GetHeightAt(m_dst);
+                targetPoint.y = Whirlpool.GetHeightAt(targetPoint);
                 
 
                 // stickyness sets how fast the eased positions follow; estimation mirrors the lag
                 // ahead of the player.
                 easedPosition = Vector3.Lerp(easedPosition, player.position, Time.fixedDeltaTime * stickyness);
-                easedTarget = Vector3.Lerp(easedTarget, Vector3.MoveTowards(m_dst, gunAim.GetTargetPoint(), 100f), Time.fixedDeltaTime * stickyness);
+                easedTarget = Vector3.Lerp(easedTarget, Vector3.MoveTowards(targetPoint, gunAim.GetTargetPoint(), 100f), Time.fixedDeltaTime * stickyness);
 
-                var playerPosition = player.position;
-                var playerEstimation = playerPosition + (player.position - easedPosition);
-                var targetpoint = m_dst;
-                var targetEstimation = easedTarget;
+                var playerEstimation = player.position + (player.position - easedPosition);
 
-		var centre = (playerPosition + playerEstimation) / 2;
-		var lookCentre = (targetpoint + targetEstimation) / 2;
+		var centre = (player.position + playerEstimation) / 2;
+		var lookCentre = (targetPoint + easedTarget) / 2;
 
                 // Calculate the rotation matrix
                 var look = Quaternion.LookRotation(lookCentre - centre, Vector3.up);
