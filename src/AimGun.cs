@@ -14,8 +14,8 @@ public class AimGun : MonoBehaviour
 
     private PlayerMovement _movement;
 
-    private float _randomYOffset;
-    private float _randomXOffset;
+    private float _swayYOffset;
+    private float _swayXOffset;
 
 
     private float _randValX;
@@ -66,11 +66,11 @@ public class AimGun : MonoBehaviour
         }
 
         // Sway scales with boat speed, so a stationary boat aims steadily.
-        _randomYOffset = Mathf.Sin(Time.time) * _movement.GetCurrentSpeed();
-        _randomXOffset = Mathf.Cos(Time.time * 2.4f) * _movement.GetCurrentSpeed();
+        _swayYOffset = Mathf.Sin(Time.time) * _movement.GetCurrentSpeed();
+        _swayXOffset = Mathf.Cos(Time.time * 2.4f) * _movement.GetCurrentSpeed();
 
 
-        aimPoint += (_randomYOffset * Vector3.up) + (_randomXOffset * Vector3.right);
+        aimPoint += (_swayYOffset * Vector3.up) + (_swayXOffset * Vector3.right);
 
         // Gravity compensation raises the aim by 20·t². At 50 units, t = 0.5, so the lift is 5
         // units.

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class MissileController : MonoBehaviour {
 
-        Transform targetPosition;
+        Transform targetTransform;
         public GameObject target;
         public GameObject Splash;
 
@@ -9,7 +9,7 @@ public class MissileController : MonoBehaviour {
         public float speed = 200.0f;
         private float launchDuration = 3f;
         private bool hasLaunched = false;
-        private float deltaTime;
+        private float launchTimer;
 
         public float homingAccuracy;
         
@@ -29,25 +29,25 @@ public class MissileController : MonoBehaviour {
                 this.GetComponent<Rigidbody>().AddForce(transform.forward * 300);
                 // Requires target to be set before Start runs; the launcher assigns it right after
                 // Instantiate, which is before Start.
-                targetPosition = target.transform;                
+                targetTransform = target.transform;                
         }
 	
 	// Update is called once per frame
 	void Update () {
-                if (targetPosition == null) {
+                if (targetTransform == null) {
                         return;
                 }
                 
                 // For the first launchDuration seconds (3 by default) the missile turns toward
                 // straight up and climbs, then switches to homing.
                 if (!hasLaunched) {
-                        deltaTime += Time.deltaTime;
+                        launchTimer += Time.deltaTime;
                         Quaternion newRotation = Quaternion.LookRotation(Vector3.up);
 
                         transform.rotation = Quaternion.RotateTowards(transform.rotation, newRotation, 600f * Time.deltaTime);
 
                         GetComponent<Rigidbody>().AddForce(transform.forward * 5);
-                        if (deltaTime >= launchDuration) {
+                        if (launchTimer >= launchDuration) {
                                 hasLaunched = true;
                         }   
                         
@@ -62,7 +62,7 @@ public class MissileController : MonoBehaviour {
                                 // Aim point is scattered on the horizontal plane by homingAccuracy
                                 // * 50, clamped to 5..50; e.g. ratio 0.4 gives a 20 unit radius,
                                 // so faster boats are missed by more.
-                                targetPoint = targetPosition.position + Vector3.Scale(Random.insideUnitSphere, new Vector3(1, 0, 1)) * Mathf.Clamp(homingAccuracy * 50f, 5f, 50f);
+                                targetPoint = targetTransform.position + Vector3.Scale(Random.insideUnitSphere, new Vector3(1, 0, 1)) * Mathf.Clamp(homingAccuracy * 50f, 5f, 50f);
                                 // Aim two units below the water surface so the missile reaches the
                                 // water and triggers the splash check below.
                                 targetPoint.y = Whirlpool.GetHeightAt(targetPoint) - 2;
@@ -134,6 +134,6 @@ public class MissileController : MonoBehaviour {
                 }
         }
 	        public void SetTarget(Transform targetPos) {
-		targetPosition = targetPos;
+		targetTransform = targetPos;
 	}
 }

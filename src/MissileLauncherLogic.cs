@@ -8,7 +8,7 @@ public class MissileLauncherLogic : MonoBehaviour {
         public List<GameObject> missileLaunchers = new List<GameObject>();
         public List<GameObject> missileTypes = new List<GameObject>();
         public float startWait = 1f;
-        // The amount of time b5etween each wave
+        // The amount of time between each wave
         public float waveWait = 10f;
 
         public bool Enable = true;
@@ -34,9 +34,9 @@ public class MissileLauncherLogic : MonoBehaviour {
 
         // Launch the missiles one after another
         public IEnumerator StageredFire() {
-                foreach (GameObject missle in missileLaunchers) {
+                foreach (GameObject launcher in missileLaunchers) {
 
-                        var go = Instantiate(missileTypes[0], missle.transform.position, missle.transform.rotation);
+                        var go = Instantiate(missileTypes[0], launcher.transform.position, launcher.transform.rotation);
                         go.GetComponent<MissileController>().target = GameObject.FindWithTag("Player");
 
                         yield return new WaitForSeconds(startWait);
@@ -47,9 +47,9 @@ public class MissileLauncherLogic : MonoBehaviour {
         /// Requires at least one entry in missileTypes and a tagged Player in the scene.
         /// </summary>
         void SimultaneousFire() {
-                foreach (GameObject missle in missileLaunchers) {
+                foreach (GameObject launcher in missileLaunchers) {
 
-                        var go = Instantiate(missileTypes[0], missle.transform.position, missle.transform.rotation);
+                        var go = Instantiate(missileTypes[0], launcher.transform.position, launcher.transform.rotation);
                         go.GetComponent<MissileController>().target = GameObject.FindWithTag("Player");
                 }
         }

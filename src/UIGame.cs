@@ -12,7 +12,7 @@ public class UIGame : MonoBehaviour {
         public float TimeSinceHPChange { get { return Time.time - hpChangeTime; } }
 
         public Text AmmoText;
-        float AmmoDisplay;
+        float ammoDisplay;
         float ammoChangeTime = -100;
         public float TimeSinceAmmoChange { get { return Time.time - ammoChangeTime; } }
 
@@ -44,23 +44,23 @@ public class UIGame : MonoBehaviour {
                         // restarts the bounce.
                         hpChangeTime = Time.time;
                 }
-                Vector2 hpRB = new Vector2(0, 15 * Mathf.Sin(TimeSinceHPChange * 50) * Mathf.Pow(0.001f, TimeSinceHPChange));
-                HPText.rectTransform.offsetMin = hpTextoffsetMin + hpRB;
-                HPText.rectTransform.offsetMax = hpTextoffsetMax + hpRB;
+                Vector2 hpBounce = new Vector2(0, 15 * Mathf.Sin(TimeSinceHPChange * 50) * Mathf.Pow(0.001f, TimeSinceHPChange));
+                HPText.rectTransform.offsetMin = hpTextoffsetMin + hpBounce;
+                HPText.rectTransform.offsetMax = hpTextoffsetMax + hpBounce;
 
 
 
-                AmmoDisplay = Mathf.Lerp(AmmoDisplay, PlayerGloableConstraints.Ammo, Time.deltaTime * 10);
-                var ammoText = AmmoDisplay.ToString("0");
+                ammoDisplay = Mathf.Lerp(ammoDisplay, PlayerGloableConstraints.Ammo, Time.deltaTime * 10);
+                var ammoText = ammoDisplay.ToString("0");
                 if (ammoText != AmmoText.text) {
                         AmmoText.text = ammoText;
                         ammoChangeTime = Time.time;
                 }
                 // Bounce of up to 15 units, damped by 0.001^t, so after one second it is 0.1% of
                 // the start.
-                Vector2 textRB = new Vector2(0, 15 * Mathf.Sin(TimeSinceAmmoChange * 50) * Mathf.Pow(0.001f, TimeSinceAmmoChange));
-                AmmoText.rectTransform.offsetMin = ammoTextoffsetMin + textRB;
-                AmmoText.rectTransform.offsetMax = ammoTextoffsetMax + textRB;
+                Vector2 ammoBounce = new Vector2(0, 15 * Mathf.Sin(TimeSinceAmmoChange * 50) * Mathf.Pow(0.001f, TimeSinceAmmoChange));
+                AmmoText.rectTransform.offsetMin = ammoTextoffsetMin + ammoBounce;
+                AmmoText.rectTransform.offsetMax = ammoTextoffsetMax + ammoBounce;
 
                 // Time scaling keys are ignored while paused, so F cannot unpause.
                 if (Time.timeScale > 0) {
