@@ -26,9 +26,10 @@ public class camfollow : MonoBehaviour {
                 easedPosition = Vector3.Lerp(easedPosition, player.position, Time.fixedDeltaTime * stickyness);
                 easedTarget = Vector3.Lerp(easedTarget, Vector3.MoveTowards(targetPoint, gunAim.GetTargetPoint(), 100f), Time.fixedDeltaTime * stickyness);
 
-                var playerEstimation = player.position + (player.position - easedPosition);
+                var playerPosition = player.position;
+                var playerEstimation = playerPosition + (player.position - easedPosition);
 
-		var centre = (player.position + playerEstimation) / 2;
+		var centre = (playerPosition + playerEstimation) / 2;
 		var lookCentre = (targetPoint + easedTarget) / 2;
 
                 // Calculate the rotation matrix
